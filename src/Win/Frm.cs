@@ -110,11 +110,10 @@ namespace ZENLEREX.Win.Frm
         int y = 12;
         foreach (DataRow row in styles.Rows) {
           string type = row["Type"].ToString();
-          Control control = type == "MyRadioButton" ? new MyRadioButton { value = row["Default"].ToString() }
+          Control control = type == "MyRadioButton" ? new MyRadioButton { value = row["Default"].ToString(), Text = row["Caption"].ToString() }
             : type == "GroupRadioButton" ? new GroupRadioButton()
             : type == "HNumericUpDown" ? (Control)new HNumericUpDown() : new TextBox();
           control.Name = row["Name"].ToString();
-          control.Text = row["Caption"].ToString();
           if (control is MyRadioButton) {
             Control group = FindControl(row["Group"].ToString());
             control.SetBounds(80 * group.Controls.Count, 0, 80, 24);
