@@ -152,6 +152,7 @@ namespace ZENLEREX.Client.Cwfx
       if (bShowDialog) {
         Cwfx_ReportDataAssOweCirQc queryForm = new Cwfx_ReportDataAssOweCirQc();
         queryForm.ShowDialog();
+        queryForm.Dispose();
         if (queryForm.QueryCondition != null) {
           this.QueryCondition = queryForm.QueryCondition;
           // Runs before the title text is updated so that the period labels match the by-year or
